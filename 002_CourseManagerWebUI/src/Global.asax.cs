@@ -9,6 +9,15 @@ namespace CourseManager.WebUI
 
     public partial class MvcApplication : System.Web.HttpApplication
     {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.MapRoute(
+                "Default", // Route name
+                "{controller}/{action}/{id}", // URL with parameters
+                new { controller = "Login", action = "Index", id = UrlParameter.Optional } // Parameter defaults
+            );
+        }
+
         protected void Application_Start()
         {
             AreaRegistration.RegisterAllAreas();

@@ -4,6 +4,7 @@ using IBM.Data.DB2;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Data;
 using System.Linq;
 
 namespace CourseManager.Domain.Repositories

@@ -137,6 +137,7 @@ namespace CourseManager.WebUI.Controllers
         {
             CR = new CourseRepository();
             Course C = new Course();
+            C.Id = Convert.ToInt32(pCourse["Id"]);
             C.Name = pCourse["Name"].ToString();
             C.Description = pCourse["Description"].ToString();
             C.Duration = Convert.ToInt32(pCourse["Duration"]);
