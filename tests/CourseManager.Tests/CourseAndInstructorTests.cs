@@ -30,18 +30,13 @@ namespace CourseManager.Tests
             return new CourseRepository().getCourse(pName).Single();
         }
 
-        private static T Model<T>(ActionResult pResult)
-        {
-            return (T)Assert.IsType<ViewResult>(pResult).Model;
-        }
-
         [Fact]
         public void AddedInstructorIsFoundByName()
         {
             string name = Site.Unique("Ann'");
             AddInstructor(name);
 
-            Instructor found = Model<IEnumerable<Instructor>>(new InstructorController().GetInstructor(new FormCollection { { "Name", name } })).Single();
+            Instructor found = Site.Model<IEnumerable<Instructor>>(new InstructorController().GetInstructor(new FormCollection { { "Name", name } })).Single();
 
             Assert.Equal("O'Brien", found.LastName);
             Assert.Equal("i@example.org", found.Email);
@@ -90,8 +85,8 @@ namespace CourseManager.Tests
             string name = Site.Unique("Al'gebra");
             Course course = AddCourse(name, instructor.Id);
 
-            Course byId = Model<IEnumerable<Course>>(new CourseController().GetCourse(new FormCollection { { "CourseId", course.Id.ToString() } })).Single();
-            Course byName = Model<IEnumerable<Course>>(new CourseController().GetCourseByName(new FormCollection { { "CourseName", name.Substring(2) } })).Single();
+            Course byId = Site.Model<IEnumerable<Course>>(new CourseController().GetCourse(new FormCollection { { "CourseId", course.Id.ToString() } })).Single();
+            Course byName = Site.Model<IEnumerable<Course>>(new CourseController().GetCourseByName(new FormCollection { { "CourseName", name.Substring(2) } })).Single();
 
             Assert.Equal(name, byId.Name);
             Assert.Equal(course.Id, byName.Id);
@@ -104,7 +99,7 @@ namespace CourseManager.Tests
         public void CourseDetailsUpdateIsWritten()
         {
             Course course = AddCourse(Site.Unique("Bio"), 1);
-            Assert.Equal(course.Name, Model<Course>(new CourseController().CourseDetails(course.Id)).Name);
+            Assert.Equal(course.Name, Site.Model<Course>(new CourseController().CourseDetails(course.Id)).Name);
             string name = Site.Unique("Biology");
 
             new CourseController().UpdateCourse(new FormCollection { { "Id", course.Id.ToString() }, { "Name", name }, { "Description", "Cells" },
@@ -140,7 +135,7 @@ namespace CourseManager.Tests
             Assert.Empty(new CourseRepository().getCourse(name));
 
             CourseController byId = new CourseController();
-            Assert.Null(Model<object>(byId.GetCourse(new FormCollection { { "CourseId", " " } })));
+            Assert.Null(Site.Model<object>(byId.GetCourse(new FormCollection { { "CourseId", " " } })));
             Assert.Equal("Requerido", byId.ModelState["CourseId"].Errors[0].ErrorMessage);
 
             CourseController byName = new CourseController();

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.Mvc;
+using Xunit;
 
 namespace CourseManager.Tests
 {
@@ -20,6 +22,11 @@ namespace CourseManager.Tests
             domain.SetData(".appVPath", "/");
             domain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest(pPage, "", new StringWriter()));
+        }
+
+        public static T Model<T>(ActionResult pResult)
+        {
+            return (T)Assert.IsType<ViewResult>(pResult).Model;
         }
 
         public static string Unique(string pPrefix)

@@ -22,9 +22,10 @@ namespace CourseManager.Tests
                 { "Email", "s@example.org" }, { "Address", "Calle 1" }, { "Position", pPosition }, { "Interest", pInterest } };
         }
 
-        private static IEnumerable<Student> Found(ActionResult pResult)
+        private static Student AddStudent(string pName)
         {
-            return (IEnumerable<Student>)Assert.IsType<ViewResult>(pResult).Model;
+            new StudentController().AddStudent(NewStudent(pName, "chess", "manager"));
+            return new StudentRepository().GetStudent(pName).Single();
         }
 
         [Fact]
@@ -41,9 +42,9 @@ namespace CourseManager.Tests
             string position = Site.Unique("dev");
             new StudentController().AddStudent(NewStudent(name, interest, position));
 
-            Student byName = Found(new StudentController().GetStudentByName(new FormCollection { { "StudentName", name } })).Single();
-            Student byInterest = Found(new StudentController().GetStudentByInterest(new FormCollection { { "Interest", interest } })).Single();
-            Student byPosition = Found(new StudentController().GetStudentByPosition(new FormCollection { { "Position", position } })).Single();
+            Student byName = Site.Model<IEnumerable<Student>>(new StudentController().GetStudentByName(new FormCollection { { "StudentName", name } })).Single();
+            Student byInterest = Site.Model<IEnumerable<Student>>(new StudentController().GetStudentByInterest(new FormCollection { { "Interest", interest } })).Single();
+            Student byPosition = Site.Model<IEnumerable<Student>>(new StudentController().GetStudentByPosition(new FormCollection { { "Position", position } })).Single();
 
             Assert.Equal(byName.Id, byInterest.Id);
             Assert.Equal(byName.Id, byPosition.Id);
@@ -56,9 +57,8 @@ namespace CourseManager.Tests
         public void StudentDetailsUpdateIsWritten()
         {
             string name = Site.Unique("Juan");
-            new StudentController().AddStudent(NewStudent(name, "chess", "manager"));
-            Student student = new StudentRepository().GetStudent(name).Single();
-            Assert.Equal(name, ((Student)Assert.IsType<ViewResult>(new StudentController().GetStudent(student.Id)).Model).Name);
+            Student student = AddStudent(name);
+            Assert.Equal(name, Site.Model<Student>(new StudentController().GetStudent(student.Id)).Name);
 
             new StudentController().UpdateCourse(new Student { Id = student.Id, Name = name + "Carlos", LastName = "Diaz", Telephone = "999",
                 Cellphone = "888", Email = "jc@example.org", Address = "Calle 3" });
@@ -73,8 +73,7 @@ namespace CourseManager.Tests
         public void DeletedStudentIsGone()
         {
             string name = Site.Unique("Del");
-            new StudentController().AddStudent(NewStudent(name, "art", "none"));
-            int id = new StudentRepository().GetStudent(name).Single().Id;
+            int id = AddStudent(name).Id;
 
             Assert.True(new StudentController().DeleteStudent(id));
 
@@ -92,7 +91,7 @@ namespace CourseManager.Tests
             Assert.Empty(new StudentRepository().GetStudent(name));
 
             StudentController byName = new StudentController();
-            Assert.Null(Found(byName.GetStudentByName(new FormCollection { { "StudentName", " " } })));
+            Assert.Null(Site.Model<IEnumerable<Student>>(byName.GetStudentByName(new FormCollection { { "StudentName", " " } })));
             Assert.Equal("Requerido", byName.ModelState["StudentName"].Errors[0].ErrorMessage);
 
             StudentController byInterest = new StudentController();
