@@ -34,6 +34,8 @@ namespace CourseManager.Tests
         public void AddedInstructorIsFoundByName()
         {
             string name = Site.Unique("Ann'");
+            Site.Invoke(new InstructorController(), "AddInstructor", "POST", "", "Name=" + name + "&LastName=L&Telephone=1&Cellphone=2&Email=e&Address=a", false);
+            Assert.Empty(new InstructorRepository().GetInstructorByName(name));
             AddInstructor(name);
 
             Instructor found = Site.Model<IEnumerable<Instructor>>(new InstructorController().GetInstructor(new FormCollection { { "Name", name } })).Single();
@@ -47,6 +49,9 @@ namespace CourseManager.Tests
         {
             string name = Site.Unique("Del");
             Instructor instructor = AddInstructor(name);
+            Site.Invoke(new InstructorController(), "DeleteInstructor", "POST", "", "pId=" + instructor.Id, true);
+            Site.Invoke(new InstructorController(), "DeleteInstructor", "POST", "admin", "pId=" + instructor.Id, false);
+            Assert.NotEmpty(new InstructorRepository().GetInstructorByName(name));
 
             Assert.True(new InstructorController().DeleteInstructor(instructor.Id));
 
@@ -83,6 +88,8 @@ namespace CourseManager.Tests
         {
             Instructor instructor = AddInstructor(Site.Unique("Teach"));
             string name = Site.Unique("Al'gebra");
+            Site.Invoke(new CourseController(), "AddCourse", "POST", "", "Name=" + name + "&Description=d&Duration=1&StartDate=2027-01-01&EndDate=2027-01-02&Instructor=1", false);
+            Assert.Empty(new CourseRepository().getCourse(name));
             Course course = AddCourse(name, instructor.Id);
 
             Course byId = Site.Model<IEnumerable<Course>>(new CourseController().GetCourse(new FormCollection { { "CourseId", course.Id.ToString() } })).Single();
@@ -101,6 +108,8 @@ namespace CourseManager.Tests
             Course course = AddCourse(Site.Unique("Bio"), 1);
             Assert.Equal(course.Name, Site.Model<Course>(new CourseController().CourseDetails(course.Id)).Name);
             string name = Site.Unique("Biology");
+            Site.Invoke(new CourseController(), "UpdateCourse", "POST", "", "Id=" + course.Id + "&Name=" + name + "&Description=d&Duration=1&StartDate=2027-01-01&EndDate=2027-01-02&Instructor=1", false);
+            Assert.Equal(course.Name, new CourseRepository().getCourseById(course.Id).Name);
 
             new CourseController().UpdateCourse(new FormCollection { { "Id", course.Id.ToString() }, { "Name", name }, { "Description", "Cells" },
                 { "Duration", "30" }, { "StartDate", "2027-02-01" }, { "EndDate", "2027-04-01" }, { "Instructor", "2" } });
@@ -116,6 +125,9 @@ namespace CourseManager.Tests
         public void DeletedCourseIsGone()
         {
             Course course = AddCourse(Site.Unique("Chem"), 1);
+            Site.Invoke(new CourseController(), "DeleteCourse", "POST", "", "pId=" + course.Id, true);
+            Site.Invoke(new CourseController(), "DeleteCourse", "POST", "admin", "pId=" + course.Id, false);
+            Assert.NotEmpty(new CourseRepository().getCourse(course.Id));
 
             Assert.True(new CourseController().DeleteCourse(course.Id));
 

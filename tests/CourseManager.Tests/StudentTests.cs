@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Web.Mvc;
 using CourseManager.Domain.Entities;
 using CourseManager.Domain.Repositories;
@@ -40,6 +41,8 @@ namespace CourseManager.Tests
             string name = Site.Unique("Maria");
             string interest = Site.Unique("music");
             string position = Site.Unique("dev");
+            Site.Invoke(new StudentController(), "AddStudent", "POST", "", "Name=" + name + "&LastName=L&Telephone=1&Cellphone=2&Email=e&Address=a&Position=p&Interest=i", false);
+            Assert.Empty(new StudentRepository().GetStudent(name));
             new StudentController().AddStudent(NewStudent(name, interest, position));
 
             Student byName = Site.Model<IEnumerable<Student>>(new StudentController().GetStudentByName(new FormCollection { { "StudentName", name } })).Single();
@@ -51,6 +54,14 @@ namespace CourseManager.Tests
             Assert.Equal("O'Neil", byName.LastName);
             Assert.Equal("S@EXAMPLE.ORG", byName.Email);
             Assert.Equal("CALLE 1", byName.Address);
+
+            // Students added at once each keep their own interest.
+            string[] names = Enumerable.Range(0, 16).Select(i => Site.Unique("Race")).ToArray();
+            Parallel.ForEach(names, n => { Site.Request("Student/AddStudent"); new StudentController().AddStudent(NewStudent(n, n, "dev")); });
+            foreach (string n in names)
+            {
+                Assert.Equal(n, new StudentRepository().GetStudentByInterest(n).Single().Name);
+            }
         }
 
         [Fact]
@@ -59,6 +70,10 @@ namespace CourseManager.Tests
             string name = Site.Unique("Juan");
             Student student = AddStudent(name);
             Assert.Equal(name, Site.Model<Student>(new StudentController().GetStudent(student.Id)).Name);
+            string changes = "Id=" + student.Id + "&Name=Changed&LastName=L&Telephone=1&Cellphone=2&Email=e&Address=a";
+            Site.Invoke(new StudentController(), "UpdateCourse", "GET", "admin", changes, false);
+            Site.Invoke(new StudentController(), "UpdateCourse", "POST", "", changes, false);
+            Assert.Equal(name, new StudentRepository().GetStudent(student.Id).Name);
 
             new StudentController().UpdateCourse(new Student { Id = student.Id, Name = name + "Carlos", LastName = "Diaz", Telephone = "999",
                 Cellphone = "888", Email = "jc@example.org", Address = "Calle 3" });
@@ -74,6 +89,9 @@ namespace CourseManager.Tests
         {
             string name = Site.Unique("Del");
             int id = AddStudent(name).Id;
+            Site.Invoke(new StudentController(), "DeleteStudent", "POST", "", "pId=" + id, true);
+            Site.Invoke(new StudentController(), "DeleteStudent", "POST", "admin", "pId=" + id, false);
+            Assert.NotEmpty(new StudentRepository().GetStudent(name));
 
             Assert.True(new StudentController().DeleteStudent(id));
 

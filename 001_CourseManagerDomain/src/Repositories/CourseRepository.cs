@@ -6,6 +6,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Specialized;
+using System.Globalization;
 
 
 namespace CourseManager.Domain.Repositories
@@ -124,8 +125,8 @@ namespace CourseManager.Domain.Repositories
             col.Add("InstructorId", pCourse.InstructorId.ToString());
             // Dates go in as quoted text in year-month-day hour:minute:second form, independent of
             // the current culture; milliseconds are dropped.
-            col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
-            col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
+            col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'");
+            col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'");
             this.DatabaseTans = new DatabaseTransac();
             DatabaseTans.executeInsert(Properties.Settings.Default.Schema + ".Course", col);
         }
@@ -141,8 +142,8 @@ namespace CourseManager.Domain.Repositories
             col.Add("description", @"'"+ (pCourse.Description ?? "").Replace("'", "''") +"'");
             col.Add("Duration", pCourse.Duration.ToString());
             col.Add("InstructorId",pCourse.InstructorId.ToString());
-            col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss") +"'");
-            col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss") +"'");
+            col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"'");
+            col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"'");
             this.DatabaseTans = new DatabaseTransac();
             // This condition becomes the WHERE clause; an empty list would make executeUpdate
             // change every row.

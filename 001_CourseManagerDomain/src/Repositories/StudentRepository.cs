@@ -12,6 +12,7 @@ namespace CourseManager.Domain.Repositories
     public class StudentRepository
     {
         private DatabaseTransac DatabaseTans;
+        private static readonly object AddStudentLock = new object();
         #region "CRUD methods"
 
         #region "Select Methods"
@@ -119,10 +120,13 @@ namespace CourseManager.Domain.Repositories
             ncValues.Add("Address", "'" + EscapeSql(pStudent.Address.ToString().ToUpper()) + "'");
             ncValues.Add("Position", "'" + EscapeSql(pStudent.Position.ToString().ToUpper()) + "'");
             DatabaseTans = new DatabaseTransac();
-            DatabaseTans.executeInsert(Settings.Default.Schema + ".Student", ncValues);
-            // The new row's id is read back as the highest Id in Student, so the interest below
-            // goes to whichever student has the largest id when this runs.
-            id = SelectLastId();
+            // The new row's id is read back as the highest Id in Student, so the insert and that
+            // read hold one lock: no other AddStudent of this application can insert between them.
+            lock (AddStudentLock)
+            {
+                DatabaseTans.executeInsert(Settings.Default.Schema + ".Student", ncValues);
+                id = SelectLastId();
+            }
             // Runs only after the Student insert succeeds, because the interest row refers to the
             // new student's id.
             AddInterest(id, pStudent.Insterest);
@@ -193,10 +197,16 @@ namespace CourseManager.Domain.Repositories
             cmd.Connection = DB2conn;
             cmd.CommandText = sqlString;
             DB2conn.Open();
-             // The cast needs the column to come back as a 32-bit integer. An empty table gives no
-             // value, and the cast then throws.
-             res = (int)cmd.ExecuteScalar();
-            DB2conn.Close();
+            try
+            {
+                // The cast needs the column to come back as a 32-bit integer. An empty table gives
+                // no value, and the cast then throws.
+                res = (int)cmd.ExecuteScalar();
+            }
+            finally
+            {
+                DB2conn.Close();
+            }
             return res;     
         }
         #endregion

@@ -32,7 +32,7 @@ namespace CourseManager.WebUI.Controllers
         [HttpPost]
         public ActionResult GetCourse(FormCollection pId)
         {
-            if (pId["CourseId"].Trim().Length == 0)
+            if (pId["CourseId"].Trim().Length == 0 || !int.TryParse(pId["CourseId"], out _))
             {
                 ModelState.AddModelError("CourseId", "Requerido");
                 return View();
@@ -79,6 +79,7 @@ namespace CourseManager.WebUI.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         public ActionResult AddCourse(FormCollection pCourse)
         {
             CR = new CourseRepository();
@@ -90,19 +91,19 @@ namespace CourseManager.WebUI.Controllers
                 ViewData["InstructorList"] = GetInstructor();
                 return View();
             }
-            if (pCourse["Duration"].Trim().Length == 0)
+            if (pCourse["Duration"].Trim().Length == 0 || !int.TryParse(pCourse["Duration"], out _))
             {
                 ModelState.AddModelError("Duration","Requerido");
                 ViewData["InstructorList"] = GetInstructor();
                 return View();
             }
-            if (pCourse["StartDate"].Trim().Length == 0)
+            if (pCourse["StartDate"].Trim().Length == 0 || !DateTime.TryParse(pCourse["StartDate"], out _))
             {
                 ModelState.AddModelError("StartDate","Requerido");
                 ViewData["InstructorList"] = GetInstructor();
                 return View();
             }
-            if (pCourse["EndDate"].Trim().Length == 0)
+            if (pCourse["EndDate"].Trim().Length == 0 || !DateTime.TryParse(pCourse["EndDate"], out _))
             {
                 ModelState.AddModelError("EndDate","Requerido");
                 ViewData["InstructorList"] = GetInstructor();
@@ -133,6 +134,7 @@ namespace CourseManager.WebUI.Controllers
             return View();
         }
 
+        [Authorize]
         public ActionResult UpdateCourse(FormCollection pCourse)
         {
             CR = new CourseRepository();
@@ -149,6 +151,9 @@ namespace CourseManager.WebUI.Controllers
             return View();
         }
 
+        [HttpPost]
+        [Authorize]
+        [ValidateAntiForgeryToken]
         public bool DeleteCourse(int pId)
         {
             CR = new CourseRepository();

@@ -42,6 +42,7 @@ namespace CourseManager.WebUI.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         public ActionResult AddInstructor(FormCollection pInstructor)
         {
             Instructor S = new Instructor();
@@ -95,6 +96,9 @@ namespace CourseManager.WebUI.Controllers
             return View();
         }
 
+        [HttpPost]
+        [Authorize]
+        [ValidateAntiForgeryToken]
         public bool DeleteInstructor(int pId)
         {
             SR = new InstructorRepository();

@@ -101,6 +101,7 @@ namespace CourseManager.WebUI.Controllers
         }
 
         [HttpPost]
+        [Authorize]
         public ActionResult AddStudent(FormCollection pStudent)
         {
             SR = new StudentRepository();
@@ -168,6 +169,9 @@ namespace CourseManager.WebUI.Controllers
             return View();
         }
 
+        [HttpPost]
+        [Authorize]
+        [ValidateAntiForgeryToken]
         public bool DeleteStudent(int pId)
         {
             SR = new StudentRepository();
@@ -176,6 +180,8 @@ namespace CourseManager.WebUI.Controllers
             return true;
         }
 
+        [HttpPost]
+        [Authorize]
         public ActionResult UpdateCourse(Student pStudent)
         {
             SR = new StudentRepository();
