@@ -37,9 +37,9 @@ namespace CourseManager.Tests
         public static void Invoke(Controller pController, string pAction, string pVerb, string pUser, string pData, bool pToken)
         {
             string cookie = "", form = "";
-            SetContext(new FormRequest(pAction, pVerb, "", ""), pUser);
             if (pToken)
             {
+                SetContext(new FormRequest(pAction, pVerb, "", ""), pUser);
                 AntiForgery.GetTokens(null, out cookie, out form);
                 cookie = AntiForgeryConfig.CookieName + "=" + cookie;
                 pData += "&__RequestVerificationToken=" + HttpUtility.UrlEncode(form);
