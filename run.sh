@@ -6,14 +6,14 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 mysqladmin ping >/dev/null 2>&1 || service mariadb start >/dev/null
-mysql < 001_CourseManagerDomain/schema.sql
+mysql < CourseManager.Domain/schema.sql
 
 case "${1:-}" in
 test)
     dotnet test tests/CourseManager.Tests/CourseManager.Tests.csproj
     ;;
 start)
-    dotnet build 002_CourseManagerWebUI/CourseManagerWebUI.csproj
+    dotnet build CourseManager.WebUI/CourseManager.WebUI.csproj
     PORT=${PORT:-8080}
     FASTCGI_PORT=${FASTCGI_PORT:-9000}
     conf=$(mktemp -d)
@@ -36,7 +36,7 @@ http {
 NGINX
     nginx -c "$conf/nginx.conf" -p "$conf"
     trap 'nginx -c "$conf/nginx.conf" -p "$conf" -s stop' EXIT
-    fastcgi-mono-server4 /applications=/:"$PWD/002_CourseManagerWebUI" /socket=tcp:127.0.0.1:$FASTCGI_PORT
+    fastcgi-mono-server4 /applications=/:"$PWD/CourseManager.WebUI" /socket=tcp:127.0.0.1:$FASTCGI_PORT
     ;;
 *)
     echo "usage: $0 test|start" >&2

@@ -13,7 +13,7 @@ namespace CourseManager.Tests
 {
     /// <summary>
     /// Runs the controllers as the site runs them: inside the web application rooted at
-    /// 002_CourseManagerWebUI, whose Web.config gives the Domain settings and the sign-in stand-in's
+    /// CourseManager.WebUI, whose Web.config gives the Domain settings and the sign-in stand-in's
     /// users, with a request under way. Mono reads an application's Web.config only for a hosted
     /// application, and its settings provider only through the current request.
     /// </summary>
@@ -22,7 +22,7 @@ namespace CourseManager.Tests
         public static void Request(string pPage)
         {
             AppDomain domain = AppDomain.CurrentDomain;
-            domain.SetData(".appPath", Path.GetFullPath(Path.Combine(domain.BaseDirectory, "../../../../../002_CourseManagerWebUI/")));
+            domain.SetData(".appPath", Path.GetFullPath(Path.Combine(domain.BaseDirectory, "../../../../../CourseManager.WebUI/")));
             domain.SetData(".appVPath", "/");
             domain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest(pPage, "", new StringWriter()));
