@@ -37,7 +37,7 @@ namespace CourseManager.Domain.Repositories
 
             // Convert.ToInt32 and Convert.ToDateTime throw on a DBNull cell, so a null Duration,
             // InstructorId or date fails the whole read.
-            var instructorList = from i in dt.AsEnumerable()
+            var courseList = from i in dt.AsEnumerable()
                                  select new Course
                                  {
                                      Id = Convert.ToInt32(i[0]),
@@ -50,7 +50,7 @@ namespace CourseManager.Domain.Repositories
                                  } into o
                                  orderby o.Id
                                  select o;
-            return instructorList.AsEnumerable();
+            return courseList.AsEnumerable();
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace CourseManager.Domain.Repositories
             this.DatabaseTans = new DatabaseTransac();
             DataTable dt = DatabaseTans.executeSelect(sqlStatement);
 
-            var instructorList = from i in dt.AsEnumerable()
+            var courseList = from i in dt.AsEnumerable()
                                  select new Course
                                  {
                                      Id = Convert.ToInt32(i[0]),
@@ -80,7 +80,7 @@ namespace CourseManager.Domain.Repositories
                                  select o;
             // Rows are ordered by Id, and the id filter makes at most one distinct Id, so First
             // picks that course.
-            return instructorList.First();
+            return courseList.First();
         }
 
 

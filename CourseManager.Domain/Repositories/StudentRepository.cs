@@ -23,7 +23,7 @@ namespace CourseManager.Domain.Repositories
             DatabaseTans = new DatabaseTransac();
             var studentData = DatabaseTans.executeSelect(sqlString);
             // Ordering by Id is kept so that First picks the lowest id if several rows come back.
-            var courseEnumerator = (from dr in studentData.AsEnumerable()
+            var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
                                         Id = Convert.ToInt32(dr[0]),
@@ -36,7 +36,7 @@ namespace CourseManager.Domain.Repositories
                                     }).OrderBy(i => i.Id);
             // First throws when no student has this id, so callers get an exception rather than
             // null.
-            return courseEnumerator.First();
+            return studentEnumerator.First();
         }
         
         public IEnumerable<Student> GetStudentByInterest(string pInterest)
@@ -50,7 +50,7 @@ namespace CourseManager.Domain.Repositories
             var studentData = DatabaseTans.executeSelect(sqlString);
             // The projection and ordering are deferred, so a failing conversion surfaces when the
             // caller enumerates the result.
-            var courseEnumerator = (from dr in studentData.AsEnumerable()
+            var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
                                         Id = Convert.ToInt32(dr[0]),
@@ -61,7 +61,7 @@ namespace CourseManager.Domain.Repositories
                                         Email = dr[5].ToString(),
                                         Address = dr[6].ToString(),
                                     }).OrderBy(i => i.Name);
-            return courseEnumerator.AsEnumerable();
+            return studentEnumerator.AsEnumerable();
         }
         public IEnumerable<Student> GetStudentByPosition(string pPosition)
         {
@@ -69,7 +69,7 @@ namespace CourseManager.Domain.Repositories
             sqlString = string.Format(sqlString, Settings.Default.Schema, EscapeSql(pPosition));
             DatabaseTans = new DatabaseTransac();
             var studentData = DatabaseTans.executeSelect(sqlString);
-            var courseEnumerator = (from dr in studentData.AsEnumerable()
+            var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
                                         Id = Convert.ToInt32(dr[0]),
@@ -80,7 +80,7 @@ namespace CourseManager.Domain.Repositories
                                         Email = dr[5].ToString(),
                                         Address = dr[6].ToString(),
                                     }).OrderBy(i => i.Name);
-            return courseEnumerator.AsEnumerable();
+            return studentEnumerator.AsEnumerable();
         }
         public IEnumerable<Student> GetStudent(string pName)
         {
@@ -88,7 +88,7 @@ namespace CourseManager.Domain.Repositories
             sqlString = string.Format(sqlString, Settings.Default.Schema, EscapeSql(pName));
             DatabaseTans = new DatabaseTransac();
             var studentData = DatabaseTans.executeSelect(sqlString);
-            var courseEnumerator = (from dr in studentData.AsEnumerable()
+            var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
                                         Id = Convert.ToInt32(dr[0]),
@@ -100,7 +100,7 @@ namespace CourseManager.Domain.Repositories
                                         Address = dr[6].ToString(),
                                     }).OrderBy(i => i.Id);
                                     
-            return courseEnumerator.AsEnumerable();
+            return studentEnumerator.AsEnumerable();
         }
         #endregion
 

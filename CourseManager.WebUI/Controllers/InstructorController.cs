@@ -13,7 +13,7 @@ namespace CourseManager.WebUI.Controllers
     {
         //
         // GET: /Instructor/
-        private InstructorRepository SR;
+        private InstructorRepository IR;
         
         [HttpGet]
         public ActionResult GetInstructor()
@@ -24,14 +24,14 @@ namespace CourseManager.WebUI.Controllers
         [HttpPost]
         public ActionResult GetInstructor(FormCollection pName)
         {
-            SR = new InstructorRepository();
+            IR = new InstructorRepository();
             if (pName["Name"].Trim().Length == 0)
             {
                 ModelState.AddModelError("Name", "Requerido");
                 ViewData["InstructorList"] = GetInstructor();
                 return View();
             }
-            IEnumerable<Instructor> L = SR.GetInstructorByName(pName["Name"].ToString());
+            IEnumerable<Instructor> L = IR.GetInstructorByName(pName["Name"].ToString());
             return View(L);
         }
         
@@ -45,8 +45,8 @@ namespace CourseManager.WebUI.Controllers
         [Authorize]
         public ActionResult AddInstructor(FormCollection pInstructor)
         {
-            Instructor S = new Instructor();
-            SR = new InstructorRepository();
+            Instructor I = new Instructor();
+            IR = new InstructorRepository();
 
             if (pInstructor["Name"].Trim().Length == 0)
             {
@@ -84,14 +84,14 @@ namespace CourseManager.WebUI.Controllers
                 return View();
             }
 
-            S.Name = pInstructor["Name"].ToString();
-            S.LastName = pInstructor["LastName"].ToString();
-            S.Telephone = pInstructor["Telephone"].ToString();
-            S.Cellphone = pInstructor["Cellphone"].ToString();
-            S.Email = pInstructor["Email"].ToString();
-            S.Address = pInstructor["Address"].ToString();            
+            I.Name = pInstructor["Name"].ToString();
+            I.LastName = pInstructor["LastName"].ToString();
+            I.Telephone = pInstructor["Telephone"].ToString();
+            I.Cellphone = pInstructor["Cellphone"].ToString();
+            I.Email = pInstructor["Email"].ToString();
+            I.Address = pInstructor["Address"].ToString();            
 
-            SR.AddInstructor(S);
+            IR.AddInstructor(I);
 
             return View();
         }
@@ -101,8 +101,8 @@ namespace CourseManager.WebUI.Controllers
         [ValidateAntiForgeryToken]
         public bool DeleteInstructor(int pId)
         {
-            SR = new InstructorRepository();
-            SR.DeleteInstructor(pId);
+            IR = new InstructorRepository();
+            IR.DeleteInstructor(pId);
    
             return true;
         }
