@@ -13,6 +13,6 @@ namespace CourseManager.Domain.Entities
         public string Email { get; set; }
         public string Address { get; set; }
         public string Position { get; set; }
-        public string Insterest { get; set; }
+        public string Interest { get; set; }
     }
 }

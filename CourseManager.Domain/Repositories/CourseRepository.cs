@@ -21,7 +21,7 @@ namespace CourseManager.Domain.Repositories
         /// Replaced with a fresh DatabaseTransac on every call, so no connection or state carries
         /// over between calls.
         /// </summary>
-        DatabaseTransac DatabaseTans;
+        DatabaseTransac DatabaseTrans;
         /// <summary>
         /// Returns every course whose id equals pId; an id with no match gives an empty sequence.
         /// </summary>
@@ -32,8 +32,8 @@ namespace CourseManager.Domain.Repositories
             // step with the indexes used below.
             string sqlStatement = "Select id,description,Duration,InstructorId,startDate,endDate,Name from {0}.Course where id = {1};";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, pId);
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             // Convert.ToInt32 and Convert.ToDateTime throw on a DBNull cell, so a null Duration,
             // InstructorId or date fails the whole read.
@@ -62,8 +62,8 @@ namespace CourseManager.Domain.Repositories
             Course c = new Course();
             string sqlStatement = "Select id,description,Duration,InstructorId,startDate,endDate,Name from {0}.Course where id = {1};";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, pId);
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             var courseList = from i in dt.AsEnumerable()
                                  select new Course
@@ -95,8 +95,8 @@ namespace CourseManager.Domain.Repositories
             // Doubling single quotes keeps a name such as O'Brien inside the quoted literal as one
             // string.
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, (pName ?? "").Replace("'", "''"));
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             var courseList = from i in dt.AsEnumerable()
                                  select new Course
@@ -127,8 +127,8 @@ namespace CourseManager.Domain.Repositories
             // the current culture; milliseconds are dropped.
             col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'");
             col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'");
-            this.DatabaseTans = new DatabaseTransac();
-            DatabaseTans.executeInsert(Properties.Settings.Default.Schema + ".Course", col);
+            this.DatabaseTrans = new DatabaseTransac();
+            DatabaseTrans.executeInsert(Properties.Settings.Default.Schema + ".Course", col);
         }
 
         /// <summary>
@@ -144,10 +144,10 @@ namespace CourseManager.Domain.Repositories
             col.Add("InstructorId",pCourse.InstructorId.ToString());
             col.Add("StartDate", @"'" + pCourse.StartDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"'");
             col.Add("EndDate", @"'" + pCourse.EndDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"'");
-            this.DatabaseTans = new DatabaseTransac();
+            this.DatabaseTrans = new DatabaseTransac();
             // This condition becomes the WHERE clause; an empty list would make executeUpdate
             // change every row.
-            DatabaseTans.executeUpdate(Properties.Settings.Default.Schema + ".Course", col, new List<string>() { "Id= " + pCourse.Id });
+            DatabaseTrans.executeUpdate(Properties.Settings.Default.Schema + ".Course", col, new List<string>() { "Id= " + pCourse.Id });
         }
 
         /// <summary>
@@ -157,8 +157,8 @@ namespace CourseManager.Domain.Repositories
         {
             try
             {
-                this.DatabaseTans = new DatabaseTransac();
-                DatabaseTans.executeDelete(Properties.Settings.Default.Schema + ".Course", new List<string>() { "Id = " + pId });
+                this.DatabaseTrans = new DatabaseTransac();
+                DatabaseTrans.executeDelete(Properties.Settings.Default.Schema + ".Course", new List<string>() { "Id = " + pId });
             }
             catch (Exception)
             {

@@ -14,7 +14,7 @@ namespace CourseManager.Domain.Repositories
     /// </summary>
     public class InstructorRepository
     {
-        DatabaseTransac DatabaseTans;
+        DatabaseTransac DatabaseTrans;
         /// <summary>
         /// Name here holds Name and LastName joined with no space between them, and only Id and
         /// Name are filled in.
@@ -26,8 +26,8 @@ namespace CourseManager.Domain.Repositories
             // an empty string.
             string sqlStatement = "select Id,Concat(Name,LastName) as Name  from {0}.Instructor";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema);
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             var instructorList = from inst in dt.AsEnumerable()
                                  select new Instructor
@@ -47,8 +47,8 @@ namespace CourseManager.Domain.Repositories
             Instructor i = new Instructor();
             string sqlStatement = "select Id,Name,LastName,Telephone,Cellphone,Address,Email from {0}.Instructor where Name like '%{1}%';";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, (pName ?? "").Replace("'", "''"));
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             var instructorList = from inst in dt.AsEnumerable()
                                  select new Instructor
@@ -77,8 +77,8 @@ namespace CourseManager.Domain.Repositories
             Instructor i = new Instructor();
             string sqlStatement = "select Id,Name,LastName,Telephone,Cellphone,Address,Email from {0}.Instructor";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema);
-            this.DatabaseTans = new DatabaseTransac();
-            DataTable dt = DatabaseTans.executeSelect(sqlStatement);
+            this.DatabaseTrans = new DatabaseTransac();
+            DataTable dt = DatabaseTrans.executeSelect(sqlStatement);
 
             var instructorList = from inst in dt.AsEnumerable()
                                  select new Instructor
@@ -105,8 +105,8 @@ namespace CourseManager.Domain.Repositories
             col.Add("Cellphone", @"'" + pInstructor.Cellphone.ToString().Replace("'", "''") + "'");
             col.Add("Email", @"'" + pInstructor.Email.ToString().Replace("'", "''") + "'");
             col.Add("Address", @"'" + pInstructor.Address.ToString().Replace("'", "''") + "'");
-            this.DatabaseTans = new DatabaseTransac();
-            DatabaseTans.executeInsert(Properties.Settings.Default.Schema + ".Instructor", col);
+            this.DatabaseTrans = new DatabaseTransac();
+            DatabaseTrans.executeInsert(Properties.Settings.Default.Schema + ".Instructor", col);
         }
         /// <summary>
         /// Overwrites every contact column of the instructor with this Id, using the same null
@@ -121,8 +121,8 @@ namespace CourseManager.Domain.Repositories
             col.Add("Cellphone", @"'" + pInstructor.Cellphone.ToString().Replace("'", "''") + "'");
             col.Add("Email", @"'" + pInstructor.Email.ToString().Replace("'", "''") + "'");
             col.Add("Address", @"'" + pInstructor.Address.ToString().Replace("'", "''") + "'");
-            this.DatabaseTans = new DatabaseTransac();
-            DatabaseTans.executeUpdate(Properties.Settings.Default.Schema + ".Instructor", col ,new List<string>() {"Id= " + pInstructor.Id}) ;
+            this.DatabaseTrans = new DatabaseTransac();
+            DatabaseTrans.executeUpdate(Properties.Settings.Default.Schema + ".Instructor", col ,new List<string>() {"Id= " + pInstructor.Id}) ;
         }
         /// <summary>
         /// Deletes the instructor with this id; courses that refer to it are not touched here.
@@ -131,8 +131,8 @@ namespace CourseManager.Domain.Repositories
         {
             try
             {
-                this.DatabaseTans = new DatabaseTransac();
-                DatabaseTans.executeDelete(Properties.Settings.Default.Schema + ".Instructor", new List<string>() { "Id = " + pId });
+                this.DatabaseTrans = new DatabaseTransac();
+                DatabaseTrans.executeDelete(Properties.Settings.Default.Schema + ".Instructor", new List<string>() { "Id = " + pId });
             }
             catch (Exception)
             {

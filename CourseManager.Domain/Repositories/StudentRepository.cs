@@ -11,7 +11,7 @@ namespace CourseManager.Domain.Repositories
 {
     public class StudentRepository
     {
-        private DatabaseTransac DatabaseTans;
+        private DatabaseTransac DatabaseTrans;
         private static readonly object AddStudentLock = new object();
         #region "CRUD methods"
 
@@ -20,8 +20,8 @@ namespace CourseManager.Domain.Repositories
         {
             string sqlString = "Select id,Name,LastName,Telephone,Cellphone,Email,Address from {0}.Student where id = {1};";
             sqlString = string.Format(sqlString, Settings.Default.Schema, pId);
-            DatabaseTans = new DatabaseTransac();
-            var studentData = DatabaseTans.executeSelect(sqlString);
+            DatabaseTrans = new DatabaseTransac();
+            var studentData = DatabaseTrans.executeSelect(sqlString);
             // Ordering by Id is kept so that First picks the lowest id if several rows come back.
             var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
@@ -46,8 +46,8 @@ namespace CourseManager.Domain.Repositories
             // interests appears once per match.
             string sqlString = "select s.id,s.Name,s.LastName,s.Telephone,s.Cellphone,s.Email,s.Address from {0}.Student s,{0}.Interest i where s.id = i.Idstudent and  i.Interest like '%{1}%'; ";
             sqlString = string.Format(sqlString, Settings.Default.Schema, EscapeSql(pInterest));
-            DatabaseTans = new DatabaseTransac();
-            var studentData = DatabaseTans.executeSelect(sqlString);
+            DatabaseTrans = new DatabaseTransac();
+            var studentData = DatabaseTrans.executeSelect(sqlString);
             // The projection and ordering are deferred, so a failing conversion surfaces when the
             // caller enumerates the result.
             var studentEnumerator = (from dr in studentData.AsEnumerable()
@@ -67,8 +67,8 @@ namespace CourseManager.Domain.Repositories
         {
             string sqlString = "select id,Name,LastName,Telephone,Cellphone,Email,Address from {0}.Student where position like '%{1}%'; ";
             sqlString = string.Format(sqlString, Settings.Default.Schema, EscapeSql(pPosition));
-            DatabaseTans = new DatabaseTransac();
-            var studentData = DatabaseTans.executeSelect(sqlString);
+            DatabaseTrans = new DatabaseTransac();
+            var studentData = DatabaseTrans.executeSelect(sqlString);
             var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
@@ -86,8 +86,8 @@ namespace CourseManager.Domain.Repositories
         {
             string sqlString = "select id,Name,LastName,Telephone,Cellphone,Email,Address from {0}.Student where Name like '%{1}%'; ";
             sqlString = string.Format(sqlString, Settings.Default.Schema, EscapeSql(pName));
-            DatabaseTans = new DatabaseTransac();
-            var studentData = DatabaseTans.executeSelect(sqlString);
+            DatabaseTrans = new DatabaseTransac();
+            var studentData = DatabaseTrans.executeSelect(sqlString);
             var studentEnumerator = (from dr in studentData.AsEnumerable()
                                     select new Student
                                     {
@@ -119,29 +119,29 @@ namespace CourseManager.Domain.Repositories
             ncValues.Add("Email", "'" + EscapeSql(pStudent.Email.ToString().ToUpper()) + "'");
             ncValues.Add("Address", "'" + EscapeSql(pStudent.Address.ToString().ToUpper()) + "'");
             ncValues.Add("Position", "'" + EscapeSql(pStudent.Position.ToString().ToUpper()) + "'");
-            DatabaseTans = new DatabaseTransac();
+            DatabaseTrans = new DatabaseTransac();
             // The new row's id is read back as the highest Id in Student, so the insert and that
             // read hold one lock: no other AddStudent of this application can insert between them.
             lock (AddStudentLock)
             {
-                DatabaseTans.executeInsert(Settings.Default.Schema + ".Student", ncValues);
+                DatabaseTrans.executeInsert(Settings.Default.Schema + ".Student", ncValues);
                 id = SelectLastId();
             }
             // Runs only after the Student insert succeeds, because the interest row refers to the
             // new student's id.
-            AddInterest(id, pStudent.Insterest);
+            AddInterest(id, pStudent.Interest);
                 
 
          }
-        public void AddInterest(int StudenId, string pInterest)
+        public void AddInterest(int pStudentId, string pInterest)
         {
             NameValueCollection ncValues = new NameValueCollection();
             // The id is numeric, so it is left unquoted, unlike the text columns.
-            ncValues.Add("IdStudent", StudenId.ToString());
+            ncValues.Add("IdStudent", pStudentId.ToString());
             ncValues.Add("Interest", "'" + EscapeSql(pInterest) + "'");
 
-            DatabaseTans = new DatabaseTransac();
-            DatabaseTans.executeInsert(Settings.Default.Schema + ".Interest", ncValues);
+            DatabaseTrans = new DatabaseTransac();
+            DatabaseTrans.executeInsert(Settings.Default.Schema + ".Interest", ncValues);
 
 
         }
@@ -161,9 +161,9 @@ namespace CourseManager.Domain.Repositories
             ncValues.Add("Cellphone", "'" + EscapeSql(pStudent.Cellphone.ToString()) + "'");
             ncValues.Add("Email", "'" + EscapeSql(pStudent.Email.ToString()) + "'");
             ncValues.Add("Address", "'" + EscapeSql(pStudent.Address.ToString()) + "'");
-            DatabaseTans = new DatabaseTransac();
+            DatabaseTrans = new DatabaseTransac();
             // The condition becomes, for example, "Id= 7" for the student with Id 7.
-            DatabaseTans.executeUpdate(Settings.Default.Schema + ".Student", ncValues, new List<string> { "Id= " + pStudent.Id });
+            DatabaseTrans.executeUpdate(Settings.Default.Schema + ".Student", ncValues, new List<string> { "Id= " + pStudent.Id });
         }
         #endregion
         #region "Delete Methods"
@@ -171,9 +171,9 @@ namespace CourseManager.Domain.Repositories
         {
             try
             {
-                DatabaseTans = new DatabaseTransac();
+                DatabaseTrans = new DatabaseTransac();
                 // Only the Student row is removed here. Interest rows for that id are not touched.
-                DatabaseTans.executeDelete(Settings.Default.Schema + ".Student",
+                DatabaseTrans.executeDelete(Settings.Default.Schema + ".Student",
                                            new List<string> { "Id = " + pId });
 
             }

@@ -161,7 +161,7 @@ namespace CourseManager.WebUI.Controllers
             S.Email = pStudent["Email"].ToString();
             S.Address = pStudent["Address"].ToString();
             S.Telephone = pStudent["Telephone"].ToString();
-            S.Insterest = pStudent["Interest"].ToString();
+            S.Interest = pStudent["Interest"].ToString();
             S.Position = pStudent["Position"].ToString();
 
             SR.AddStudent(S);
