@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Collections.Generic;
-using System.Linq;
 using System.Collections.Specialized;
 using System.Globalization;
 
@@ -27,7 +25,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public IEnumerable<Course> getCourse(int pId)
         {
-            Course c = new Course();
             // Columns are read back by position, so the order in this select list must stay in
             // step with the indexes used below.
             string sqlStatement = "Select id,description,Duration,InstructorId,startDate,endDate,Name from {0}.Course where id = {1};";
@@ -59,7 +56,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public Course getCourseById(int pId)
         {
-            Course c = new Course();
             string sqlStatement = "Select id,description,Duration,InstructorId,startDate,endDate,Name from {0}.Course where id = {1};";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, pId);
             this.DatabaseTrans = new DatabaseTransac();
@@ -90,7 +86,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public IEnumerable<Course> getCourse(string pName)
         {
-            Course c = new Course();
             string sqlStatement = "select id,description,Duration,InstructorId,startDate,endDate,Name from {0}.Course where Name like '%{1}%'; ";
             // Doubling single quotes keeps a name such as O'Brien inside the quoted literal as one
             // string.

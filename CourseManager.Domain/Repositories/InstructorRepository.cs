@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Collections.Generic;
-using System.Linq;
 using System.Collections.Specialized;
 
 namespace CourseManager.Domain.Repositories
@@ -21,7 +19,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public List<Instructor> GetInstructor()
         {
-            Instructor i = new Instructor();
             // Concat yields null if either part is null, and ToString then turns that DBNull into
             // an empty string.
             string sqlStatement = "select Id,Concat(Name,LastName) as Name  from {0}.Instructor";
@@ -44,7 +41,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public List<Instructor> GetInstructorByName(string pName)
         {
-            Instructor i = new Instructor();
             string sqlStatement = "select Id,Name,LastName,Telephone,Cellphone,Address,Email from {0}.Instructor where Name like '%{1}%';";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema, (pName ?? "").Replace("'", "''"));
             this.DatabaseTrans = new DatabaseTransac();
@@ -74,7 +70,6 @@ namespace CourseManager.Domain.Repositories
         /// </summary>
         public IEnumerable<Instructor> GetInstructorList()
         {
-            Instructor i = new Instructor();
             string sqlStatement = "select Id,Name,LastName,Telephone,Cellphone,Address,Email from {0}.Instructor";
             sqlStatement = string.Format(sqlStatement, Properties.Settings.Default.Schema);
             this.DatabaseTrans = new DatabaseTransac();

@@ -62,10 +62,9 @@ namespace CourseManager.WebUI.Controllers
         [HttpGet]
         public ActionResult CourseDetails(int pId)
         {
-            Course C = new Course();
             CourseRepository CR = new CourseRepository();
 
-            C = CR.getCourseById(pId);
+            Course C = CR.getCourseById(pId);
 
             return View(C); 
         }
