@@ -1,8 +1,5 @@
 namespace CourseManager.Domain.Entities
 {
-    /// <summary>
-    /// None of the shown repositories read or write this type.
-    /// </summary>
     public class Student
     {
         public int Id { get; set; }
